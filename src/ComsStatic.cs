@@ -992,6 +992,7 @@ namespace SeldaTec.MapBasic
             dgv.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells ;
 
             dgv.Style = UIStyle.Gray;
+            dgv.RowPostPaint += Dgv_RowPostPaint;
 
             if (dt != null)
             {

@@ -22,7 +22,7 @@ namespace SeldaTec.MapBasic
             InitializeComponent();
             // Limits this content to the document area of the dock panel.
             DockAreas = DockAreas.Document;
-            DockPanel.AllowEndUserDocking = false;
+            AllowEndUserDocking = false;
         }
 
         #region Component Designer generated code

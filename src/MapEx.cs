@@ -58,7 +58,7 @@ namespace SeldaTec.MapBasic
         {
             if (this.m_MapControl != null) return;
             if (this.m_EagleEyeControl != null) return;
-            this.m_MapControl = new SuperMap.UI.MapControl()
+            this.m_MapControl = new MapControlover()
             {
                 Dock = DockStyle.Fill
             };

@@ -55,7 +55,7 @@ namespace SeldaTec.MapBasic.Example
             {
                 RWWithChartBar chart = new RWWithChartBar() { Text = caption + "-" + table.TableName };
                 chart.TabText = chart.Text;
-                chart.Show(dockPanel, DockState.DockBottom);
+                chart.Show(dockPanel, DockState.Document);
                 chart.ShowData(table);
             }
         }

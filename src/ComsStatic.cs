@@ -1196,11 +1196,10 @@ namespace SeldaTec.MapBasic
         /// <param name="e"></param>
         public static void uiTextBox_num_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if ((e.KeyChar >= '0' && e.KeyChar <= '9')   //数字键  
-                || (e.KeyChar >= '`' && e.KeyChar <= 'i')  //小键盘区域  
+            if ((e.KeyChar >= '0' && e.KeyChar <= '9')   //数字键（含小键盘）  
+                || e.KeyChar == '-'  //负号  
                 || e.KeyChar == 8  //键盘区域退格键的字符值为8  
-                || e.KeyChar == 110 //小键盘小数点键值为110 
-                || e.KeyChar == 190
+                || e.KeyChar == '.' //小数点（含小键盘） 
                 ) e.Handled = false;
             else
                 e.Handled = true;

@@ -499,7 +499,7 @@ namespace SeldaTec.MapBasic
                         break;
                     }
                 }
-                if (Application.OpenForms.Count > 6)
+                if (Application.OpenForms.Cast<Form>().Any(item => item.Tag?.ToString() != "MainControls" && item.Text?.ToString() != "工具栏"))
                 {
                     closeFormTagMainControls();
                 }

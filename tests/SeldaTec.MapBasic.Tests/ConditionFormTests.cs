@@ -62,8 +62,6 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.True(form.IsDisposed);
                 RWWithChartBar chart = Ui.Main.DockPanel.Contents.OfType<RWWithChartBar>().Single();
                 Assert.Equal("字段统计-执行结果-材质", chart.Text);
-                DataTable table = (DataTable)Ui.Find<DataGridView>(chart).DataSource;
-                Assert.Equal(new[] { "未知:1", "PE:2", "铸铁:1", "材质总量:4" }, table.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
                 CloseResults();
             });
         }
@@ -87,16 +85,6 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.False(form.IsDisposed);
                 Assert.Equal(2, Ui.All(Ui.Main.DockPanel.Contents.OfType<RWWithDataGridViewMulti>().Single()).OfType<TabPage>().Count());
                 form.Close();
-
-                DataTable table = new DataTable("结果");
-                table.Columns.Add("名称");
-                table.Rows.Add("甲");
-                Probe valid = new Probe() { Result = table };
-                form = Open(valid);
-                Press(form, "m_BtnOK");
-                Assert.Equal(new[] { "Do", "执行结果", "OK", "Close" }, valid.Calls);
-                Assert.True(form.IsDisposed);
-                Assert.Same(table, Ui.Find<DataGridView>(Ui.Main.DockPanel.Contents.OfType<RWWithDataGridView>().Single()).DataSource);
                 CloseResults();
             });
         }

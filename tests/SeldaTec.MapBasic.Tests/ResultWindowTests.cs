@@ -148,21 +148,6 @@ namespace SeldaTec.MapBasic.Tests
         }
 
         [Fact]
-        public void CancellingTheExcelSaveDialogSaysNothing()
-        {
-            RWWithDataGridView rw = Ui.Do(() => new RWWithDataGridView());
-            In(rw, () =>
-            {
-                Ui.Do(() => rw.ShowData(Points("dvJD")));
-                long log = LogLength();
-                string tip = UIMessageTip.LastText;
-                Assert.True(ClickAndCancel(rw, "uiSymbolButtonExportToExcel", "Excel文件保存路径"));
-                Assert.Equal(log, LogLength());
-                Assert.Equal(tip, UIMessageTip.LastText);
-            });
-        }
-
-        [Fact]
         public void TabbedTablesShowOneTabEachLocateRowsAndExportOneSheetPerTab()
         {
             RWWithDataGridViewMulti rw = Ui.Do(() => new RWWithDataGridViewMulti());
@@ -172,7 +157,10 @@ namespace SeldaTec.MapBasic.Tests
                 Ui.Do(() => rw.ShowData(new List<DataTable> { Points("dvJD"), Points("dvFM") }));
                 Assert.Equal(new[] { "dvJD", "dvFM" }, Ui.Do(() => Ui.Find<TabControl>(rw).TabPages.Cast<TabPage>().Select(p => p.Text).ToArray()));
                 List<DataGridView> grids = Ui.Do(() => rw.Controls.Find("dgv", true).Cast<DataGridView>().ToList());
-                AssertFlashes(100, 80, () => DoubleClickRow(grids[1], 0));
+                Point2D center = Ui.Do(() => ComsStatic.MapControl.Map.Center);
+                Assert.Equal(new Point2D(100, 80), Ui.Do(() => { DoubleClickRow(grids[1], 0); return ComsStatic.MapControl.Map.Center; }));
+                Ui.Wait(2200); // the flash ends before the next test
+                Ui.Do(() => ComsStatic.MapControl.Map.Center = center);
 
                 Assert.Equal("", Ui.Do(() => ExportDgvToExcel.ExportExcel(grids, file)));
                 List<ISheet> sheets = Sheets(file);
@@ -200,9 +188,11 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.Equal(names, Ui.Do(() => Shown(Ui.Find<UIDataGridView>(rw)).Skip(1).Select(r => r[0]).ToArray()));
 
                 long log = LogLength();
+                string tip = UIMessageTip.LastText;
                 Assert.True(ClickAndCancel(rw, "uiSymbolButtonExportToImage", "图片文件保存路径"));
                 Assert.True(ClickAndCancel(rw, "uiSymbolButtonExportToExcel", "Excel文件保存路径"));
                 Assert.Equal(log, LogLength());
+                Assert.Equal(tip, UIMessageTip.LastText);
             });
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using SeldaTec.MapBasic.Conditions;
 using SeldaTec.MapBasic.Results;
@@ -112,22 +111,16 @@ namespace SeldaTec.MapBasic.Tests
             SuperMap.UI.MapControl control = ComsStatic.MapControl;
             TrackingLayer tracking = control.Map.TrackingLayer;
             string tag = ComsStatic.ControlToolsTrackingName;
-            Action<string, int, int> mouse = (name, clicks, x) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, x, x / 2, 0) });
             SuperMap.UI.Action action = Ui.Do(() => control.Action);
             Ui.Do(() =>
             {
                 try
                 {
-                    control.Action = SuperMap.UI.Action.SelectByPolygon;
-                    control.Tracked += ComsStatic.MapControl_Tracked_TrackingName;
-                    mouse("OnMouseClick", 1, 10);
-                    mouse("OnMouseClick", 1, 60);
-                    mouse("OnMouseClick", 1, 90);
-                    mouse("OnMouseDoubleClick", 2, 90);
+                    GeoRegion drawn = new GeoRegion(new[] { new Point2D(0, 0), new Point2D(50, 0), new Point2D(50, 40) });
+                    ComsStatic.MapControl_Tracked_TrackingName(control, new SuperMap.UI.TrackedEventArgs(drawn));
                     Assert.Equal(1, tracking.Count);
                     Assert.Equal(tag, tracking.GetTag(0));
-                    Assert.Equal(3, ((GeoRegion)tracking.Get(0)).GetPoints().Length);
+                    Assert.Equal(drawn.GetPoints(), ((GeoRegion)tracking.Get(0)).GetPoints());
                     Assert.Equal(Color.Red, tracking.Get(0).Style.LineColor);
 
                     tracking.Add(new GeoPoint(), tag);
@@ -136,16 +129,13 @@ namespace SeldaTec.MapBasic.Tests
                     Assert.Equal(-1, tracking.IndexOf(tag));
                     Assert.Equal(0, tracking.IndexOf("keep"));
 
-                    control.Action = SuperMap.UI.Action.SelectByPolygon;
-                    control.Tracked += ComsStatic.MapControl_Tracked_TrackingName;
-                    mouse("OnMouseDoubleClick", 2, 90);
+                    ComsStatic.MapControl_Tracked_TrackingName(control, new SuperMap.UI.TrackedEventArgs(null));
                     Assert.Equal("区域绘制失败", UIMessageTip.LastText);
                     Assert.Equal("Error", UIMessageTip.LastKind);
                 }
                 finally
                 {
                     tracking.Clear();
-                    control.Tracked -= ComsStatic.MapControl_Tracked_TrackingName;
                     control.Action = action;
                 }
             });

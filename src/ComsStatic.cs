@@ -491,17 +491,12 @@ namespace SeldaTec.MapBasic
         {
             try
             {
-                foreach (Form item in Application.OpenForms)
+                foreach (Form item in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (item.Tag?.ToString() != "MainControls" && item.Text?.ToString() != "工具栏")
                     {
                         item.Close();
-                        break;
                     }
-                }
-                if (Application.OpenForms.Cast<Form>().Any(item => item.Tag?.ToString() != "MainControls" && item.Text?.ToString() != "工具栏"))
-                {
-                    closeFormTagMainControls();
                 }
             }
             catch (Exception ex)
@@ -1347,7 +1342,7 @@ namespace SeldaTec.MapBasic
 
         #region pgsql  
         /// <summary>
-        /// 拼接 select + where + orderby + groupby
+        /// 拼接 select + where + groupby + orderby
         /// </summary>
         /// <param name="select"></param>
         /// <param name="wheres"></param>
@@ -1359,8 +1354,8 @@ namespace SeldaTec.MapBasic
             {
                 sb.Append(" where " + string.Join(" and ", wheres.ToArray()));
             }
-            if (!string.IsNullOrEmpty(orderby)) sb.Append(orderby);
             if (!string.IsNullOrEmpty(groupby)) sb.Append(groupby);
+            if (!string.IsNullOrEmpty(orderby)) sb.Append(orderby);
 
             return sb.ToString();
         }

@@ -5,6 +5,7 @@ using System.Threading;
 using System;
 using SeldaTec.MapBasic.Conditions;
 using System.ComponentModel;
+using System.Linq;
 
 namespace SeldaTec.MapBasic
 {
@@ -135,15 +136,14 @@ namespace SeldaTec.MapBasic
         /// </summary>
         public void RemoveAllToolBar()
         {
-            // Only the first BasicToolBar found is closed and removed. The break also stops the
-            // loop before Controls is enumerated again after the removal.
-            foreach (Control child in this.Controls)
+            // Every BasicToolBar is closed and removed; the loop runs over a copy of Controls,
+            // since each removal changes it.
+            foreach (Control child in this.Controls.Cast<Control>().ToList())
             {
                 if (child is BasicToolBar)
                 {
                     (child as BasicToolBar).AfterClose();
                     this.Controls.Remove(child);
-                    break;
                 }
             }
         }

@@ -1,13 +1,13 @@
 -- Tables that the SQL in ComsStatic names: the login log and the pipe-point tables of layerExList.
-CREATE TABLE IF NOT EXISTS userlogin (id serial PRIMARY KEY, lgname varchar(50), lgtime varchar(32), lgip varchar(100), lgcup varchar(200));
-CREATE TABLE IF NOT EXISTS userloginm (id serial PRIMARY KEY, lgid integer REFERENCES userlogin (id), czms text, cztime varchar(32));
-CREATE TABLE IF NOT EXISTS dvJD (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvFM (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvXFS (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvYL (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvLL (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvSZ (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvSB (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvSC (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvPQF (bsm varchar(50) PRIMARY KEY);
-CREATE TABLE IF NOT EXISTS dvJY (bsm varchar(50) PRIMARY KEY);
+CREATE TABLE IF NOT EXISTS userlogin (id serial, lgname text, lgtime text, lgip text, lgcup text);
+CREATE TABLE IF NOT EXISTS userloginm (id serial, lgid integer, czms text, cztime text);
+CREATE TABLE IF NOT EXISTS dvJD (bsm text);
+CREATE TABLE IF NOT EXISTS dvFM (bsm text);
+CREATE TABLE IF NOT EXISTS dvXFS (bsm text);
+CREATE TABLE IF NOT EXISTS dvYL (bsm text);
+CREATE TABLE IF NOT EXISTS dvLL (bsm text);
+CREATE TABLE IF NOT EXISTS dvSZ (bsm text);
+CREATE TABLE IF NOT EXISTS dvSB (bsm text);
+CREATE TABLE IF NOT EXISTS dvSC (bsm text);
+CREATE TABLE IF NOT EXISTS dvPQF (bsm text);
+CREATE TABLE IF NOT EXISTS dvJY (bsm text);

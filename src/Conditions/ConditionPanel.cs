@@ -26,10 +26,12 @@ namespace SeldaTec.MapBasic.Conditions
         }
 
         /// <summary>
-        /// A List&lt;DataTable&gt; shows in tabs, anything else in one table, docked at the bottom.
+        /// A List&lt;DataTable&gt; shows in tabs, anything else but true in one table, docked at
+        /// the bottom; true shows nothing.
         /// </summary>
         public virtual void ShowResult(object result, DockPanel dockPanel, string caption)
         {
+            if (result is bool) return;
             ResultWindow rw = result is List<DataTable> ? new RWWithDataGridViewMulti() : (ResultWindow)new RWWithDataGridView();
             rw.Text = caption;
             rw.TabText = caption;

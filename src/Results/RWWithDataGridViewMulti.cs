@@ -76,9 +76,13 @@ namespace SeldaTec.MapBasic.Results
                 page.Controls.Add(dgv);
                 dgv.CellMouseDoubleClick += Dgv_CellMouseDoubleClick;
                 utc.AddPage(page);
+                // A grid first shown later rebuilds its columns and loses this set-up, so its
+                // tab is current while it is set up.
+                utc.SelectedIndex = i;
 
                 ComsStatic.setUIDataGridView(dgv, dataTables[i], null, null);
             }
+            utc.SelectedIndex = 0;
         }
 
         private void Dgv_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -90,6 +94,7 @@ namespace SeldaTec.MapBasic.Results
             if (dgvTag == string.Empty || dgvTag != dg.Tag?.ToString())
             {
                 dgvTag = dg.Tag?.ToString();
+                m_LayerSelect = null;
                 foreach (Layer layer in ComsStatic.MapLayersUsed)
                 {
                     // The first layer whose name or caption contains the table name wins, so close

@@ -86,6 +86,13 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.Equal(2, Ui.All(Ui.Main.DockPanel.Contents.OfType<RWWithDataGridViewMulti>().Single()).OfType<TabPage>().Count());
                 form.Close();
                 CloseResults();
+
+                Probe done = new Probe() { Result = true };
+                form = Open(done);
+                Press(form, "m_BtnOK");
+                Assert.Equal(new[] { "Do", "执行结果", "OK", "Close" }, done.Calls);
+                Assert.True(form.IsDisposed);
+                Assert.Empty(Ui.Main.DockPanel.Contents.OfType<ResultWindow>());
             });
         }
 

@@ -75,7 +75,7 @@ namespace SeldaTec.MapBasic.Tests
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", ComsStatic.getMd5Hash("ab", "c"));
             Assert.Equal(new Point2D(220, 80.5), ComsStatic.GetPoint2D("220", 80.5));
             Assert.Equal(new[] { 7.0, -1 }, new[] { ComsStatic.getMaxMin(new[] { 3, -1, 7.0 }, true), ComsStatic.getMaxMin(new[] { 3, -1, 7.0 }, false) });
-            Assert.Equal("select * from gd where a=1 and b=2 order by a", ComsStatic.GetSql("select * from gd", new List<string>() { "a=1", "b=2" }, " order by a"));
+            Assert.Equal("select a from gd where a=1 and b=2 group by a order by a", ComsStatic.GetSql("select a from gd", new List<string>() { "a=1", "b=2" }, " order by a", " group by a"));
             Assert.Equal("select * from gd", ComsStatic.GetSql("select * from gd", new List<string>()));
             Assert.Matches(@"^(\d{1,3}\.){3}\d{1,3};$", ComsStatic.GetSelfIpv4List());
         }

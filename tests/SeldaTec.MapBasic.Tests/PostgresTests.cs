@@ -58,13 +58,13 @@ namespace SeldaTec.MapBasic.Tests
             NpgsqlHelper helper = new NpgsqlHelper();
             Ui.Do(() =>
             {
-                ComsStatic.pgAddLogin("O'Neil", "127.0.0.1;", "cpu");
+                ComsStatic.pgAddLogin("O'Neil" + new string('n', 60), "127.0.0.1;", "cpu");
                 ComsStatic.ShowOKLog("导出成功", "log13");
             });
             int id = ComsStatic.LoginID;
             ComsStatic.Instance.SetLoginID(0);
             Assert.True(id > 0);
-            Assert.Equal("O'Neil", helper.ExecuteScalar("SELECT lgname FROM userlogin ORDER BY id DESC LIMIT 1"));
+            Assert.Equal("O'Neil" + new string('n', 60), helper.ExecuteScalar("SELECT lgname FROM userlogin ORDER BY id DESC LIMIT 1"));
             Assert.Equal(id, helper.ExecuteScalar("SELECT lgid FROM userloginm ORDER BY id DESC LIMIT 1"));
             Assert.Equal("导出成功.log13", helper.ExecuteScalar("SELECT czms FROM userloginm ORDER BY id DESC LIMIT 1"));
 

@@ -154,17 +154,22 @@ namespace SeldaTec.MapBasic.Tests
             string file = Path.GetTempFileName();
             In(rw, () =>
             {
-                Ui.Do(() => rw.ShowData(new List<DataTable> { Points("dvJD"), Points("dvFM") }));
-                Assert.Equal(new[] { "dvJD", "dvFM" }, Ui.Do(() => Ui.Find<TabControl>(rw).TabPages.Cast<TabPage>().Select(p => p.Text).ToArray()));
+                Ui.Do(() => rw.ShowData(new List<DataTable> { Points("dvJD"), Points("dvFM"), Points("wwconfig") }));
+                TabControl tabs = Ui.Do(() => Ui.Find<TabControl>(rw));
+                Assert.Equal(new[] { "dvJD", "dvFM", "wwconfig" }, Ui.Do(() => tabs.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray()));
                 List<DataGridView> grids = Ui.Do(() => rw.Controls.Find("dgv", true).Cast<DataGridView>().ToList());
-                Point2D center = Ui.Do(() => ComsStatic.MapControl.Map.Center);
-                Assert.Equal(new Point2D(100, 80), Ui.Do(() => { DoubleClickRow(grids[1], 0); return ComsStatic.MapControl.Map.Center; }));
+                Ui.Do(() => tabs.SelectedIndex = 1);
+                Assert.Equal(new[] { "分类代码", "地面高程", "埋深" }, Ui.Do(() => Shown(grids[1])[0]));
+
+                SuperMap.Mapping.Map map = ComsStatic.MapControl.Map;
+                Point2D center = Ui.Do(() => map.Center);
+                Assert.Equal(new Point2D(100, 80), Ui.Do(() => { DoubleClickRow(grids[1], 0); return map.Center; }));
+                Assert.Equal(center, Ui.Do(() => { map.Center = center; DoubleClickRow(grids[2], 0); return map.Center; }));
                 Ui.Wait(2200); // the flash ends before the next test
-                Ui.Do(() => ComsStatic.MapControl.Map.Center = center);
 
                 Assert.Equal("", Ui.Do(() => ExportDgvToExcel.ExportExcel(grids, file)));
                 List<ISheet> sheets = Sheets(file);
-                Assert.Equal(new[] { "dvJD", "dvFM" }, sheets.Select(x => x.SheetName));
+                Assert.Equal(new[] { "dvJD", "dvFM", "wwconfig" }, sheets.Select(x => x.SheetName));
                 Assert.Equal(Ui.Do(() => grids.Select(Shown)), sheets.Select(Rows));
             });
             File.Delete(file);

@@ -31,7 +31,7 @@ namespace SeldaTec.MapBasic.Tests
             MapEx mapEx = Ui.Main.MapEx;
             Ui.Do(() =>
             {
-                Strip strip = new Strip { Height = 40 };
+                Strip strip = new Strip { Height = 40 }, second = new Strip { Height = 30 };
                 mapEx.AddToolBar(strip);
                 mapEx.PerformLayout();
                 Assert.Same(mapEx, strip.Parent);
@@ -39,9 +39,10 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.Equal(0, strip.Top);
                 Assert.Equal(strip.Bottom, mapEx.MapControl.Top);
 
+                mapEx.AddToolBar(second);
                 mapEx.RemoveAllToolBar();
-                Assert.Equal(1, strip.Closed);
-                Assert.Null(strip.Parent);
+                Assert.All(new[] { strip, second }, s => Assert.Equal(1, s.Closed));
+                Assert.All(new[] { strip, second }, s => Assert.Null(s.Parent));
             });
         }
 
@@ -151,15 +152,21 @@ namespace SeldaTec.MapBasic.Tests
             List<Form> main = Ui.Do(() => Application.OpenForms.Cast<Form>().ToList());
             RWWithDataGridView first = ResultWindowTests.Show(Ui.Do(() => new RWWithDataGridView()));
             RWWithDataGridView second = ResultWindowTests.Show(Ui.Do(() => new RWWithDataGridView()));
+            // A child that refuses to close the first time it is asked.
+            int asked = 0;
+            Form stubborn = Ui.Do(() => new Form());
+            stubborn.FormClosing += (s, e) => e.Cancel = ++asked == 1;
+            Ui.Do(() => stubborn.Show(Ui.Main));
             try
             {
                 Ui.Do(() => ComsStatic.closeFormTagMainControls());
                 Assert.True(first.IsDisposed && second.IsDisposed, "a child window stayed open");
-                Assert.Equal(main, Ui.Do(() => Application.OpenForms.Cast<Form>().ToList()));
+                Assert.Equal(1, asked);
+                Assert.Equal(main.Concat(new[] { stubborn }), Ui.Do(() => Application.OpenForms.Cast<Form>().ToList()));
             }
             finally
             {
-                Ui.Do(() => { first.Close(); second.Close(); });
+                Ui.Do(() => { first.Close(); second.Close(); stubborn.Close(); });
             }
         }
     }

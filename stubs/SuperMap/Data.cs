@@ -127,10 +127,12 @@ namespace SuperMap.Data
 
     /// <summary>
     /// Vector dataset. Every dataset has SmID and SmUserID; a point dataset also SmX and SmY.
+    /// Other datasets keep the geometry each record was added with.
     /// </summary>
     public class DatasetVector : Dataset
     {
         private readonly DataTable table = new DataTable { CaseSensitive = true };
+        private readonly Dictionary<int, Geometry> geometries = new Dictionary<int, Geometry>();
         private int nextId = 1;
 
         internal DatasetVector(Datasource datasource, DatasetVectorInfo info)
@@ -151,9 +153,10 @@ namespace SuperMap.Data
         public int RecordCount => table.Rows.Count;
 
         /// <summary>
-        /// Appends a record and returns its new SmID. Values of unknown fields are ignored.
+        /// Appends a record and returns its new SmID. Values of unknown fields are ignored. A point
+        /// dataset's geometry is at SmX, SmY; other datasets keep the given one.
         /// </summary>
-        public int AddRecord(IDictionary<string, object> values)
+        public int AddRecord(IDictionary<string, object> values, Geometry geometry = null)
         {
             DataRow row = table.NewRow();
             foreach (var pair in values)
@@ -165,6 +168,10 @@ namespace SuperMap.Data
             }
             row["SmID"] = nextId++;
             table.Rows.Add(row);
+            if (geometry != null && Type != DatasetType.Point)
+            {
+                geometries[(int)row["SmID"]] = geometry;
+            }
             return (int)row["SmID"];
         }
 
@@ -234,6 +241,7 @@ namespace SuperMap.Data
         public bool Truncate()
         {
             table.Rows.Clear();
+            geometries.Clear();
             return true;
         }
 
@@ -296,6 +304,10 @@ namespace SuperMap.Data
                 {
                     geometry = new GeoPoint(new Point2D((double)row["SmX"], (double)row["SmY"]));
                 }
+                else
+                {
+                    geometries.TryGetValue((int)row["SmID"], out geometry);
+                }
                 features.Add((int)row["SmID"], new Feature(geometry));
             }
             return features;
@@ -317,7 +329,8 @@ namespace SuperMap.Data
         }
 
         /// <summary>
-        /// A GeoPoint at SmX, SmY for a point dataset; null for other datasets.
+        /// A GeoPoint at SmX, SmY for a point dataset, else the record's own geometry; null when
+        /// there is none.
         /// </summary>
         public Geometry GetGeometry()
         {

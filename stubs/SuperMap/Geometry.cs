@@ -1,5 +1,5 @@
 // Stand-in for the SuperMap iObjects .NET GIS engine, written for this project; not the real library.
-// Geometry part: points, sizes, geometries, styles and a point-on-line test.
+// Geometry part: points, sizes, geometries (point, line, region), styles and a point-on-line test.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -67,6 +67,52 @@ namespace SuperMap.Data
         public override Geometry Clone()
         {
             return new GeoPoint(InnerPoint) { Style = Style };
+        }
+    }
+
+    public class GeoLine : Geometry
+    {
+        private readonly Point2D[] points;
+
+        public GeoLine(Point2D[] points)
+        {
+            this.points = (Point2D[])points.Clone();
+        }
+
+        /// <summary>
+        /// The point halfway along the line's length.
+        /// </summary>
+        public override Point2D InnerPoint
+        {
+            get
+            {
+                double half = 0;
+                for (int i = 1; i < points.Length; i++)
+                {
+                    half += Distance(points[i - 1], points[i]) / 2;
+                }
+                for (int i = 1; i < points.Length; i++)
+                {
+                    Point2D a = points[i - 1], b = points[i];
+                    double length = Distance(a, b);
+                    if (length > 0 && length >= half)
+                    {
+                        return new Point2D(a.X + (b.X - a.X) * half / length, a.Y + (b.Y - a.Y) * half / length);
+                    }
+                    half -= length;
+                }
+                return points.Length == 0 ? new Point2D() : points[points.Length - 1];
+            }
+        }
+
+        public override Geometry Clone()
+        {
+            return new GeoLine(points) { Style = Style };
+        }
+
+        private static double Distance(Point2D a, Point2D b)
+        {
+            return Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
         }
     }
 

@@ -38,11 +38,22 @@ namespace Sunny.UI
         }
     }
 
+    /// <summary>
+    /// Paints itself: the face, then the Text centred on one line, so that a caption taller than
+    /// the button still shows (Mono's Button leaves out a line that does not fit).
+    /// </summary>
     public class UIButton : Button
     {
         public UIStyle Style { get; set; }
         public UICornerRadiusSides RadiusSides { get; set; } = UICornerRadiusSides.All;
         public ToolStripStatusLabelBorderSides RectSides { get; set; } = ToolStripStatusLabelBorderSides.All;
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            ControlPaint.DrawButton(e.Graphics, ClientRectangle, Enabled ? ButtonState.Normal : ButtonState.Inactive);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+        }
     }
 
     public class UISymbolButton : UIButton

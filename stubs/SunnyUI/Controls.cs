@@ -96,11 +96,17 @@ namespace Sunny.UI
         public UIStyle Style { get; set; }
 
         /// <summary>
-        /// Mono cannot paint with a cell style that has no font; as on .NET, it takes the grid's.
+        /// Mono cannot paint with a cell style that has no font, and paints a selected row blank
+        /// when the style has no colours; as on .NET, empty ones come from the grid's defaults.
         /// </summary>
         protected override void OnDefaultCellStyleChanged(EventArgs e)
         {
-            if (DefaultCellStyle.Font == null) DefaultCellStyle.Font = Font;
+            DataGridViewCellStyle style = DefaultCellStyle;
+            if (style.Font == null) style.Font = Font;
+            if (style.ForeColor.IsEmpty) style.ForeColor = ForeColor;
+            if (style.BackColor.IsEmpty) style.BackColor = SystemColors.Window;
+            if (style.SelectionForeColor.IsEmpty) style.SelectionForeColor = SystemColors.HighlightText;
+            if (style.SelectionBackColor.IsEmpty) style.SelectionBackColor = SystemColors.Highlight;
             base.OnDefaultCellStyleChanged(e);
         }
     }

@@ -17,13 +17,14 @@ namespace Sunny.UI
 
     /// <summary>
     /// Legend items: Data holds the names, Colors the matching colours (Color.Empty when none was
-    /// given; the chart then uses its palette by item index).
+    /// given; the chart then uses its palette by item index). The chart lays it out one item a
+    /// line at the bottom right.
     /// </summary>
     public class UILegend
     {
-        public UIOrient Orient { get; set; } = UIOrient.Horizontal;
-        public UITopAlignment Top { get; set; } = UITopAlignment.Top;
-        public UILeftAlignment Left { get; set; } = UILeftAlignment.Center;
+        public UIOrient Orient { get; set; }
+        public UITopAlignment Top { get; set; }
+        public UILeftAlignment Left { get; set; }
         public List<string> Data { get; } = new List<string>();
         public List<Color> Colors { get; } = new List<Color>();
 
@@ -77,7 +78,6 @@ namespace Sunny.UI
     /// </summary>
     public class UIBarSeries
     {
-        public string Name { get; set; }
         public List<double> Data { get; } = new List<double>();
         public List<Color> Colors { get; } = new List<Color>();
 

@@ -71,32 +71,17 @@ namespace Sunny.UI
         }
 
         /// <summary>
-        /// Draws the legend at its alignment and returns what is left of the body beside it.
+        /// Draws the legend one item a line at the bottom right and returns the body left of it.
         /// </summary>
         private Rectangle DrawLegend(Graphics g, UILegend legend, Rectangle body)
         {
-            bool vertical = legend.Orient == UIOrient.Vertical;
             int count = legend.Data.Count;
             int lineHeight = Font.Height + 4;
-            int[] widths = new int[count];
             int width = 0;
             for (int i = 0; i < count; i++)
-            {
-                widths[i] = 22 + (int)g.MeasureString(legend.Data[i] ?? "", Font).Width;
-                width = vertical ? Math.Max(width, widths[i]) : width + widths[i];
-            }
-            int height = vertical ? lineHeight * count : lineHeight;
-
-            int x = body.Left + (body.Width - width) / 2;
-            if (legend.Left == UILeftAlignment.Left)
-                x = body.Left;
-            else if (legend.Left == UILeftAlignment.Right)
-                x = body.Right - width;
-            int y = body.Top + (body.Height - height) / 2;
-            if (legend.Top == UITopAlignment.Top)
-                y = body.Top;
-            else if (legend.Top == UITopAlignment.Bottom)
-                y = body.Bottom - height;
+                width = Math.Max(width, 22 + (int)g.MeasureString(legend.Data[i] ?? "", Font).Width);
+            int x = body.Right - width;
+            int y = body.Bottom - lineHeight * count;
 
             using (Brush textBrush = new SolidBrush(ForeColor))
             {
@@ -105,25 +90,11 @@ namespace Sunny.UI
                     using (Brush brush = new SolidBrush(ItemColor(legend.Colors[i], i)))
                         g.FillRectangle(brush, x, y + (lineHeight - 10) / 2, 16, 10);
                     g.DrawString(legend.Data[i], Font, textBrush, x + 20, y + 2);
-                    if (vertical)
-                        y += lineHeight;
-                    else
-                        x += widths[i];
+                    y += lineHeight;
                 }
             }
 
-            if (vertical && legend.Left != UILeftAlignment.Center)
-            {
-                body.Width -= width + 10;
-                if (legend.Left == UILeftAlignment.Left)
-                    body.X += width + 10;
-            }
-            else if (!vertical && legend.Top != UITopAlignment.Center)
-            {
-                body.Height -= height + 6;
-                if (legend.Top == UITopAlignment.Top)
-                    body.Y += height + 6;
-            }
+            body.Width -= width + 10;
             return body;
         }
     }

@@ -16,8 +16,6 @@ namespace Sunny.UI
         public int Radius { get; set; } = 5;
         public UICornerRadiusSides RadiusSides { get; set; } = UICornerRadiusSides.All;
         public ToolStripStatusLabelBorderSides RectSides { get; set; } = ToolStripStatusLabelBorderSides.All;
-        public Color FillColor { get; set; }
-        public Color RectColor { get; set; }
         public ContentAlignment TextAlignment { get; set; }
     }
 

@@ -23,28 +23,21 @@ namespace Sunny.UI
 
     public enum UIMenuStyle
     {
-        Custom,
-        Black,
-        White
+        Custom
     }
 
     public enum UIOrient
     {
-        Horizontal,
         Vertical
     }
 
     public enum UITopAlignment
     {
-        Top,
-        Center,
         Bottom
     }
 
     public enum UILeftAlignment
     {
-        Left,
-        Center,
         Right
     }
 }

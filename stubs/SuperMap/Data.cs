@@ -13,8 +13,7 @@ namespace SuperMap.Data
     {
         Tabular,
         Point,
-        Line,
-        Region
+        Line
     }
 
     public enum CursorType
@@ -37,8 +36,6 @@ namespace SuperMap.Data
     public class Datasources
     {
         private readonly List<Datasource> items = new List<Datasource>();
-
-        public int Count => items.Count;
 
         public Datasource this[int index] => items[index];
 

@@ -165,11 +165,7 @@ namespace SuperMap.Data
 
     public enum TextAlignment
     {
-        TopLeft,
-        TopRight,
-        Middle,
-        BottomLeft,
-        BottomRight
+        BottomLeft
     }
 
     /// <summary>

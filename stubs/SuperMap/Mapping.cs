@@ -43,8 +43,6 @@ namespace SuperMap.Mapping
         /// </summary>
         public event EventHandler Changed;
 
-        public int Count => items.Count;
-
         /// <summary>
         /// The top-level layer with this name, or null.
         /// </summary>
@@ -53,20 +51,11 @@ namespace SuperMap.Mapping
             return items.Find(l => l.Name == name);
         }
 
-        public void Add(Layer layer)
-        {
-            if (layer is LayerGroup group)
-            {
-                group.Owner = this;
-            }
-            items.Add(layer);
-            OnChanged();
-        }
-
         public LayerGroup AddGroup(string name)
         {
-            var group = new LayerGroup(name);
-            Add(group);
+            var group = new LayerGroup(name) { Owner = this };
+            items.Add(group);
+            OnChanged();
             return group;
         }
 
@@ -181,23 +170,20 @@ namespace SuperMap.Mapping
     [Flags]
     public enum StyleOptions
     {
-        None = 0,
-        LineColor = 1,
-        LineWidth = 2,
-        MarkerSize = 4
+        LineColor = 1
     }
 
     public class Selection
     {
-        private StyleOptions options;
-
         public bool IsDefaultStyleEnabled { get; set; } = true;
 
         public GeoStyle Style { get; set; }
 
+        /// <summary>
+        /// Nothing draws a selection here, so the options are not kept.
+        /// </summary>
         public void SetStyleOptions(StyleOptions option, bool enabled)
         {
-            options = enabled ? options | option : options & ~option;
         }
     }
 

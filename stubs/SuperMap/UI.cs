@@ -15,13 +15,11 @@ namespace SuperMap.UI
         Select,
         Pan,
         Zoomin,
-        Zoomout,
         SelectByPolygon
     }
 
     public enum InteractionMode
     {
-        Default,
         EditMap,
         Pan
     }
@@ -144,7 +142,6 @@ namespace SuperMap.UI
     [Flags]
     public enum TreeIconTypes
     {
-        None = 0,
         Dataset = 1,
         Map = 2
     }
@@ -222,16 +219,14 @@ namespace SuperMap.UI
 namespace SuperMap.UI.Controls
 {
     /// <summary>
-    /// Key handlers of a layer tree, by interaction; a missing one reads as null.
+    /// Key handlers of a layer tree, by interaction. Nothing here raises the interactions, so the
+    /// handlers are not kept.
     /// </summary>
     public class TreeInteractions
     {
-        private readonly Dictionary<InteractionType, KeyEventHandler> handlers = new Dictionary<InteractionType, KeyEventHandler>();
-
         public KeyEventHandler this[InteractionType type]
         {
-            get { return handlers.TryGetValue(type, out KeyEventHandler handler) ? handler : null; }
-            set { handlers[type] = value; }
+            set { }
         }
     }
 }

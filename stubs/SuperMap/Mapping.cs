@@ -215,11 +215,6 @@ namespace SuperMap.Mapping
             return items[index].Geometry;
         }
 
-        public string GetTag(int index)
-        {
-            return items[index].Tag;
-        }
-
         public bool Remove(int index)
         {
             items.RemoveAt(index);

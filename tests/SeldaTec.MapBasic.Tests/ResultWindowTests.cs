@@ -38,7 +38,7 @@ namespace SeldaTec.MapBasic.Tests
             }
         }
 
-        static DataTable Points(string dataset)
+        static DataTable Records(string dataset)
         {
             return Ui.Do(() => ComsStatic.QueryDataTable(ComsStatic.Datasource.Datasets[dataset] as DatasetVector, null));
         }
@@ -116,13 +116,14 @@ namespace SeldaTec.MapBasic.Tests
             string file = Path.GetTempFileName();
             In(rw, () =>
             {
-                Ui.Do(() => rw.ShowData(Points("dvJD")));
+                Ui.Do(() => rw.ShowData(Records("gsGX")));
                 UIDataGridView grid = Ui.Do(() => Ui.Find<UIDataGridView>(rw));
                 string[][] shown = Ui.Do(() => Shown(grid));
-                Assert.Equal(new[] { "分类代码", "地面高程", "埋深" }, shown[0]);
-                Assert.Equal(new[] { "供水节点", "12.1", "1.1" }, shown[2]);
+                Assert.Equal(new[] { "分类代码", "材质", "管径", "长度" }, shown[0]);
+                Assert.Equal(new[] { "供水管线", "PE", "150", "80" }, shown[2]);
 
-                AssertFlashes(100, 0, () => DoubleClickRow(grid, 1));
+                // The pipe from J2 (100, 0) to F1 (100, 80) is located at its middle.
+                AssertFlashes(100, 40, () => DoubleClickRow(grid, 1));
 
                 Assert.Equal("", Ui.Do(() => ExportDgvToExcel.ExportExcel(grid, file)));
                 ISheet sheet = Sheets(file).Single();
@@ -154,7 +155,7 @@ namespace SeldaTec.MapBasic.Tests
             string file = Path.GetTempFileName();
             In(rw, () =>
             {
-                Ui.Do(() => rw.ShowData(new List<DataTable> { Points("dvJD"), Points("dvFM"), Points("wwconfig") }));
+                Ui.Do(() => rw.ShowData(new List<DataTable> { Records("dvJD"), Records("dvFM"), Records("wwconfig") }));
                 TabControl tabs = Ui.Do(() => Ui.Find<TabControl>(rw));
                 Assert.Equal(new[] { "dvJD", "dvFM", "wwconfig" }, Ui.Do(() => tabs.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray()));
                 List<DataGridView> grids = Ui.Do(() => rw.Controls.Find("dgv", true).Cast<DataGridView>().ToList());
@@ -250,10 +251,10 @@ namespace SeldaTec.MapBasic.Tests
             DockContent window = Ui.Do(() => new DockContent { Controls = { grid } });
             In(window, () =>
             {
-                Ui.Do(() => ComsStatic.setUIDataGridView(grid, Points("dvJD"), "DMGC,fldm,bsm", null));
+                Ui.Do(() => ComsStatic.setUIDataGridView(grid, Records("dvJD"), "DMGC,fldm,bsm", null));
                 Assert.Equal(new[] { "地面高程", "分类代码", "标识码" }, Ui.Do(() => Shown(grid)[0]));
 
-                Ui.Do(() => ComsStatic.setUIDataGridView(grid, Points("dvJD"), null, ",fldm,"));
+                Ui.Do(() => ComsStatic.setUIDataGridView(grid, Records("dvJD"), null, ",fldm,"));
                 Assert.Equal(new[] { "地面高程", "埋深" }, Ui.Do(() => Shown(grid)[0]));
 
                 int dark = Ui.Do(() =>

@@ -120,7 +120,7 @@ namespace SeldaTec.MapBasic.Tests
                     GeoRegion drawn = new GeoRegion(new[] { new Point2D(0, 0), new Point2D(50, 0), new Point2D(50, 40) });
                     ComsStatic.MapControl_Tracked_TrackingName(control, new SuperMap.UI.TrackedEventArgs(drawn));
                     Assert.Equal(1, tracking.Count);
-                    Assert.Equal(tag, tracking.GetTag(0));
+                    Assert.Equal(0, tracking.IndexOf(tag));
                     Assert.Equal(drawn.GetPoints(), ((GeoRegion)tracking.Get(0)).GetPoints());
                     Assert.Equal(Color.Red, tracking.Get(0).Style.LineColor);
 

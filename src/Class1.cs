@@ -63,6 +63,8 @@ namespace SeldaTec.MapBasic
         SuperMap.Data.GeoPoint markPoint = null;
         public  void Doing(double x, double y)
         {
+            // The handler is attached once, however often Doing runs on this instance.
+            timer.Tick -= new EventHandler(Timer_Tick);
             timer.Tick += new EventHandler(Timer_Tick);
             SuperMap.Data.Point2D PCenter = new SuperMap.Data.Point2D(x,y);
             ComsStatic.MapControl.Map.Center= PCenter;

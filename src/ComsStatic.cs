@@ -343,7 +343,7 @@ namespace SeldaTec.MapBasic
             {
                 List<Layer> layers = new List<Layer>();
                 LayerGroup lgp = m_MapControl.Map.Layers.FindLayer("LayerGroup") as LayerGroup;
-                if (lgp.Count == 0) return null;
+                if (lgp.Count == 0) return layers;
                 foreach (Layer l in lgp)
                 {
                     if (l.Dataset == null || l.Dataset.Datasource.Alias != Datasource.Alias) continue;

@@ -15,9 +15,8 @@ namespace SeldaTec.MapBasic.Results
         {
             foreach (DataRow item in dt.Rows)
             {
-                // Colour is picked by row index, so at most 100 rows have colours; more rows would
-                // index past the end of the list.
-                Color color = m_Colors[dt.Rows.IndexOf(item)];
+                // Colour is picked by row index; past the end of the palette the colours repeat.
+                Color color = m_Colors[dt.Rows.IndexOf(item) % m_Colors.Count];
                 UIBarSeries series = new UIBarSeries();
                 for (int i = 1; i < item.ItemArray.Length; i++)
                 {
@@ -62,7 +61,7 @@ namespace SeldaTec.MapBasic.Results
             {
                 // Uses the same row-index colour as AddOptionSeries so legend entries match their
                 // bars.
-                m_UIOption.Legend.AddData(item[0].ToString(), m_Colors[dt.Rows.IndexOf(item)]);
+                m_UIOption.Legend.AddData(item[0].ToString(), m_Colors[dt.Rows.IndexOf(item) % m_Colors.Count]);
             }
         }
 

@@ -85,6 +85,20 @@ namespace SeldaTec.MapBasic.Tests
                 Assert.Same(ComsStatic.gsGuanXian, ComsStatic.LayerGuanXian.Dataset);
                 Assert.Equal(layers, ComsStatic.MapLayersUsed);
                 Assert.Equal(layers, ComsStatic.MapLayersAll);
+                // A map whose groups hold no layers yet gives empty lists.
+                SuperMap.UI.MapControl main = ComsStatic.MapControl, bare = new SuperMap.UI.MapControl();
+                bare.Map.Layers.AddGroup("LayerGroup");
+                bare.Map.Layers.AddGroup("LayerGroup#1");
+                ComsStatic.Instance.SetMapControl(bare);
+                try
+                {
+                    Assert.Empty(ComsStatic.MapLayers);
+                    Assert.Empty(ComsStatic.MapLayersUsed);
+                }
+                finally
+                {
+                    ComsStatic.Instance.SetMapControl(main);
+                }
                 Dictionary<Layer, bool[]> saved = layers.ToDictionary(l => l, l => new[] { l.IsVisible, l.IsSelectable });
                 Func<Func<Layer, bool>, string> names = f => string.Join(" ", layers.Where(f).Select(l => l.Dataset.Name));
                 try

@@ -43,7 +43,8 @@ namespace SeldaTec.MapBasic.Tests
             return Ui.Do(() => ComsStatic.QueryDataTable(ComsStatic.Datasource.Datasets[dataset] as DatasetVector, null));
         }
 
-        // start should centre the map on (x, y) and blink the mark three times.
+        // start should centre the map on (x, y) and blink the mark three times, each staying on
+        // between ticks.
         internal static void AssertFlashes(double x, double y, Action start)
         {
             SuperMap.Mapping.Map map = ComsStatic.MapControl.Map;
@@ -51,10 +52,16 @@ namespace SeldaTec.MapBasic.Tests
             EventHandler seen = (s, e) => marks.Add(map.TrackingLayer.IndexOf("DoInterestPoint") > -1);
             Point2D center = Ui.Do(() => map.Center);
             Point2D centred = Ui.Do(() => { map.Refreshed += seen; start(); return map.Center; });
-            Ui.Wait(2200);
+            int on = 0;
+            for (int i = 0; i < 22; i++)
+            {
+                Ui.Wait(100);
+                on += Ui.Do(() => map.TrackingLayer.IndexOf("DoInterestPoint") > -1) ? 1 : 0;
+            }
             Ui.Do(() => { map.Refreshed -= seen; map.Center = center; });
             Assert.Equal(new Point2D(x, y), centred);
             Assert.Equal(new[] { false, true, false, true, false, true, false }, marks);
+            Assert.True(on > 0, "the mark never stayed on between ticks");
         }
 
         static void DoubleClickRow(DataGridView grid, int row)
@@ -208,6 +215,8 @@ namespace SeldaTec.MapBasic.Tests
             DataTable table = new DataTable();
             foreach (string c in "name,a,b,c,d,e,f".Split(',')) table.Columns.Add(c);
             table.Rows.Add("r", "1", "x", "3", "4", "5", "6");
+            // More rows than the palette has colours.
+            for (int i = 0; i < 100; i++) table.Rows.Add("r" + i, "1", "2", "3", "4", "5", "6");
             RWWithChartBar rw = Ui.Do(() => new RWWithChartBar());
             In(rw, () =>
             {
@@ -220,6 +229,7 @@ namespace SeldaTec.MapBasic.Tests
                 UIBarOption option = (UIBarOption)Ui.Do(() => Ui.Find<UIChart>(rw)).Option;
                 Assert.Equal(45, option.XAxis.AxisLabel.Angle);
                 Assert.Equal(new double[] { 1, 0, 3, 4, 5, 6 }, option.Series[0].Data);
+                Assert.Equal(101, option.Legend.Data.Count);
             });
         }
 

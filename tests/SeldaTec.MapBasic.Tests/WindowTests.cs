@@ -76,7 +76,10 @@ namespace SeldaTec.MapBasic.Tests
         [Fact]
         public void FlashingAPointCentresTheMapAndBlinksTheMarkThreeTimes()
         {
-            ResultWindowTests.AssertFlashes(12, 34, () => new DoTrackingPoint().Doing(12, 34));
+            DoTrackingPoint flash = new DoTrackingPoint();
+            ResultWindowTests.AssertFlashes(12, 34, () => flash.Doing(12, 34));
+            // The same instance flashes a second point just as it did the first.
+            ResultWindowTests.AssertFlashes(56, 78, () => flash.Doing(56, 78));
         }
 
         [Fact]

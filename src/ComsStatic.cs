@@ -297,7 +297,9 @@ namespace SeldaTec.MapBasic
                     dv = Datasource.Datasets[lex.Dataset] as DatasetVector;
                     dv.Truncate();
                 }
-                dv.Append(gsGuanDian.Query("FLDM='" + lex.Caption + "'", CursorType.Static));
+                Recordset points = gsGuanDian.Query("FLDM='" + lex.Caption + "'", CursorType.Static);
+                dv.Append(points);
+                RecordsetDispose(points);
                 LayerGroup lgp = m_MapControl.Map.Layers.FindLayer("LayerGroup") as LayerGroup;
                 if (lgp == null)
                 { continue; }
@@ -559,6 +561,7 @@ namespace SeldaTec.MapBasic
                 list.Add(records.GetFieldValue(resultFields));
                 records.MoveNext();
             }
+            RecordsetDispose(records);
             return list;
         }
 
@@ -610,6 +613,7 @@ namespace SeldaTec.MapBasic
             foreach (var fstring in strField)
             {
                 var ziduans = new string[] { fstring };
+                ComsStatic.RecordsetDispose(records);
                 records = ComsStatic.QueryRecordset(dv, null, ziduans, ziduans, ziduans);
                 dt = new DataTable();
                 dt.Columns.Add("类别");
@@ -632,17 +636,20 @@ namespace SeldaTec.MapBasic
                     while (!records.IsEOF)
                     {
                         dr = dt.NewRow();
+                        Recordset counted;
                         fieldvalue = records.GetFieldValue(fstring)?.ToString();
                         if (string.IsNullOrEmpty(fieldvalue))
                         {
                             dr["类别"] = "未知";
-                            dr["数量"] = dv.Query(string.Format("{0} is null", fstring), CursorType.Static).RecordCount;
+                            counted = dv.Query(string.Format("{0} is null", fstring), CursorType.Static);
                         }
                         else
                         {
                             dr["类别"] = fieldvalue;
-                            dr["数量"] = dv.Query(string.Format("{0}='{1}'", fstring, fieldvalue.Replace("'", "''")), CursorType.Static).RecordCount;
+                            counted = dv.Query(string.Format("{0}='{1}'", fstring, fieldvalue.Replace("'", "''")), CursorType.Static);
                         }
+                        dr["数量"] = counted.RecordCount;
+                        ComsStatic.RecordsetDispose(counted);
                         dt.Rows.Add(dr);
                         records.MoveNext();
                     }
@@ -808,7 +815,11 @@ namespace SeldaTec.MapBasic
         {
             Dictionary<string, object> dic = new Dictionary<string, object>();
             Recordset records = ComsStatic.dvConfig.Query(string.Format(" pzlx='{0}' ", pzlx?.Replace("'", "''")), CursorType.Static);
-            if (records.RecordCount == 0) return dic;
+            if (records.RecordCount == 0)
+            {
+                RecordsetDispose(records);
+                return dic;
+            }
             records.MoveFirst();
             while (!records.IsEOF)
             {
@@ -835,8 +846,14 @@ namespace SeldaTec.MapBasic
         public static object GetOnlyValueByField(DatasetVector dv, string sqlWhere, string field )
         {
             var r = dv.Query(sqlWhere, CursorType.Static);
-            if (r == null || r.RecordCount != 1) return null;
-            return r.GetFieldValue(field);
+            if (r == null || r.RecordCount != 1)
+            {
+                RecordsetDispose(r);
+                return null;
+            }
+            object value = r.GetFieldValue(field);
+            RecordsetDispose(r);
+            return value;
         }
 
         public static double GetMinValue(DatasetVector dv, string fieldName)
@@ -1422,7 +1439,10 @@ namespace SeldaTec.MapBasic
 
             Recordset reStyle = ComsStatic.dvConfig.Query(qp);
             if (reStyle.RecordCount != 1)
+            {
+                ComsStatic.RecordsetDispose(reStyle);
                 return ComsStatic.textStyle_Brown_6mm_BottomLeft;
+            }
             else
             {
                 TextStyle textStyle = new TextStyle();

@@ -92,8 +92,15 @@ namespace SeldaTec.MapBasic
                 ComsStatic.MessageInterface.ShowInfo("开始执行...");
                 // OK stays disabled while Do runs.
                 m_BtnOK.Enabled = false;
-                object obj = m_ConditionPanel.Do(ComsStatic.DockPanel);
-                m_BtnOK.Enabled = true;
+                object obj;
+                try
+                {
+                    obj = m_ConditionPanel.Do(ComsStatic.DockPanel);
+                }
+                finally
+                {
+                    m_BtnOK.Enabled = true;
+                }
                 // Do's result decides what follows. false reports failure and keeps the form open.
                 // null reports completion with nothing to show. Any other value, including true,
                 // can go to the result window.

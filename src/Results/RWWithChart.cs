@@ -231,7 +231,7 @@ namespace SeldaTec.MapBasic.Results
             if (m_Colors.Count > 0) return;
             long tick = DateTime.Now.Ticks;
             Random ran = new Random((int)(tick & 0xffffffffL) | (int)(tick >> 32));
-            Random random = new Random((int)(tick & 0xffffffffL) | (int)(tick >> 32));
+            Random random = new Random(ran.Next());
             for (int i = 0; i < count; i++)
             {
                 int i2 = ran.Next(255);

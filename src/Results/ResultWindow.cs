@@ -46,16 +46,19 @@ namespace SeldaTec.MapBasic.Results
 
         public void ExportToImage(System.Windows.Forms.Control ctrl)
         {
-            SaveFileDialog sfd = new SaveFileDialog() { DefaultExt = "jpg", Filter = "图片文件(*.jpg)|*.jpg", RestoreDirectory = true, Title = "图片文件保存路径" };
-            if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (SaveFileDialog sfd = new SaveFileDialog() { DefaultExt = "jpg", Filter = "图片文件(*.jpg)|*.jpg", RestoreDirectory = true, Title = "图片文件保存路径" })
             {
-                // Bitmap size is the whole control while the copied area is the client rectangle,
-                // so any border area stays blank.
-                var bmp = new System.Drawing.Bitmap(ctrl.Width, ctrl.Height);
-                ctrl.DrawToBitmap(bmp, ctrl.ClientRectangle);
-                // Saved with the Bitmap default format regardless of the .jpg extension chosen in
-                // the dialog.
-                bmp.Save(sfd.FileName);
+                if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    // Bitmap size is the whole control while the copied area is the client rectangle,
+                    // so any border area stays blank.
+                    using (var bmp = new System.Drawing.Bitmap(ctrl.Width, ctrl.Height))
+                    {
+                        ctrl.DrawToBitmap(bmp, ctrl.ClientRectangle);
+                        // Saved as JPEG, as the dialog's filter and extension say.
+                        bmp.Save(sfd.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    }
+                }
             }
         }
 

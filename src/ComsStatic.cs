@@ -1264,22 +1264,22 @@ namespace SeldaTec.MapBasic
         /// <returns></returns>
         public static double getMaxMin(double[] dblist, bool isMax)
         {
-            double _retur = dblist[0];
+            double result = dblist[0];
             if (isMax)
             {
                 for (int i = 0; i < dblist.Length; i++)
                 {
-                    if (_retur < dblist[i]) _retur = dblist[i];
+                    if (result < dblist[i]) result = dblist[i];
                 }
             }
             else
             {
                 for (int i = 0; i < dblist.Length; i++)
                 {
-                    if (_retur > dblist[i]) _retur = dblist[i];
+                    if (result > dblist[i]) result = dblist[i];
                 }
             }
-            return _retur;
+            return result;
         }
         public static DataTable CSVToDataTable(string filePath, bool FirstField)
         {

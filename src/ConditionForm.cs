@@ -120,12 +120,12 @@ namespace SeldaTec.MapBasic
                 ComsStatic.MessageInterface.ShowInfo("执行完成。");
                 if (m_ConditionPanel.IsShowResultWindow)
                 {
-                    string Caption = "执行结果";
+                    string caption = "执行结果";
                     if (!string.IsNullOrEmpty(m_ConditionPanel.ConditionPanelName))
                     {
-                        Caption = m_ConditionPanel.ConditionPanelName + "-执行结果";
+                        caption = m_ConditionPanel.ConditionPanelName + "-执行结果";
                     }
-                    m_ConditionPanel.ShowResult(obj, ComsStatic.DockPanel, Caption);
+                    m_ConditionPanel.ShowResult(obj, ComsStatic.DockPanel, caption);
                 }
                 // When the panel reports invalid conditions, the form stays open after showing
                 // results, so the user can change them and run again.

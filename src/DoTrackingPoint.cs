@@ -17,10 +17,10 @@ namespace SeldaTec.MapBasic
             // The handler is attached once, however often Doing runs on this instance.
             timer.Tick -= new EventHandler(Timer_Tick);
             timer.Tick += new EventHandler(Timer_Tick);
-            SuperMap.Data.Point2D PCenter = new SuperMap.Data.Point2D(x,y);
-            ComsStatic.MapControl.Map.Center= PCenter;
+            SuperMap.Data.Point2D center = new SuperMap.Data.Point2D(x,y);
+            ComsStatic.MapControl.Map.Center= center;
             ComsStatic.MapControl.Map.Refresh();
-            markPoint= new SuperMap.Data.GeoPoint(PCenter);
+            markPoint= new SuperMap.Data.GeoPoint(center);
             markPoint.Style = new SuperMap.Data.GeoStyle { MarkerSize = new SuperMap.Data.Size2D(5, 5), LineColor = System.Drawing.Color.Red };
             timer.Enabled = true;
             timer.Start();

@@ -82,9 +82,9 @@ namespace SeldaTec.MapBasic
             // EagleEyeEx adds this control to itself below. A WinForms control has one parent, so
             // that moves it out of this form.
             this.Controls.Add(m_EagleEyeControl);
-            EagleEyeEx EagleEyeEx = new EagleEyeEx(m_EagleEyeControl);
+            EagleEyeEx eagleEyeEx = new EagleEyeEx(m_EagleEyeControl);
             // The overview takes the top 30% of the layer list's pane.
-            EagleEyeEx.Show(layerTreeEx.Pane, DockAlignment.Top, 0.3);
+            eagleEyeEx.Show(layerTreeEx.Pane, DockAlignment.Top, 0.3);
         }
 
         #region 地图操作窗交互

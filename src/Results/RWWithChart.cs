@@ -234,14 +234,14 @@ namespace SeldaTec.MapBasic.Results
             Random random = new Random(ran.Next());
             for (int i = 0; i < count; i++)
             {
-                int i2 = ran.Next(255);
-                int i3 = random.Next(255);
-                int i1 = 222;
+                int red = ran.Next(255);
+                int green = random.Next(255);
+                int blue = 222;
                 // Blue is 222 unless red plus green exceed 400; then it is the excess, e.g. 250 +
                 // 230 gives 80.
-                i1 = ((i2 + i3) > 400) ? ((i2 + i3) - 400) : i1;
-                i1 = (i1 > 255) ? 255 : i1;
-                m_Colors.Add(Color.FromArgb(i2, i3, i1));
+                blue = ((red + green) > 400) ? ((red + green) - 400) : blue;
+                blue = (blue > 255) ? 255 : blue;
+                m_Colors.Add(Color.FromArgb(red, green, blue));
             }
         }
     }

@@ -81,10 +81,10 @@ namespace SeldaTec.MapBasic.Results
             if (!(m_DataGridView.SelectedRows != null && m_DataGridView.SelectedRows.Count == 1)) return;
             int id = ComsStatic.StringToInt(m_DataGridView.SelectedRows[0].Cells["smid"].Value);
             if (id == 0) return;
-            var test = m_LayerSelect.Dataset as DatasetVector;
-            var leftFeature = test.GetAllFeatures();
-            if (!leftFeature.ContainsKey(id)) return;
-            SuperMap.Data.Geometry geo = leftFeature[id].GetGeometry();
+            var dataset = m_LayerSelect.Dataset as DatasetVector;
+            var features = dataset.GetAllFeatures();
+            if (!features.ContainsKey(id)) return;
+            SuperMap.Data.Geometry geo = features[id].GetGeometry();
             ComsStatic.MapControl.Map.Center = geo.InnerPoint;
 
             // A fresh point is used so the flash marker does not share the feature geometry.

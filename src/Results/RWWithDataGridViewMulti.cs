@@ -16,7 +16,7 @@ namespace SeldaTec.MapBasic.Results
     /// </summary>
     public class RWWithDataGridViewMulti : ResultWindow
     {
-        private UITabControl utc = new UITabControl()
+        private UITabControl tabControl = new UITabControl()
         {
             Dock = System.Windows.Forms.DockStyle.Fill,
             MenuStyle = Sunny.UI.UIMenuStyle.Custom,
@@ -58,7 +58,7 @@ namespace SeldaTec.MapBasic.Results
 
         public RWWithDataGridViewMulti()
         {
-            Controls.Add(utc);
+            Controls.Add(tabControl);
 
             CreateExportExcelButton();
             uiSymbolButtonExportToExcel.Click += UiSymbolButtonExportToExcel_Click;
@@ -75,14 +75,14 @@ namespace SeldaTec.MapBasic.Results
                 UIDataGridView dgv = new UIDataGridView() { Name = "dgv", Tag = dataTables[i].TableName };
                 page.Controls.Add(dgv);
                 dgv.CellMouseDoubleClick += Dgv_CellMouseDoubleClick;
-                utc.AddPage(page);
+                tabControl.AddPage(page);
                 // A grid first shown later rebuilds its columns and loses this set-up, so its
                 // tab is current while it is set up.
-                utc.SelectedIndex = i;
+                tabControl.SelectedIndex = i;
 
                 ComsStatic.setUIDataGridView(dgv, dataTables[i], null, null);
             }
-            utc.SelectedIndex = 0;
+            tabControl.SelectedIndex = 0;
         }
 
         private void Dgv_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -111,11 +111,11 @@ namespace SeldaTec.MapBasic.Results
             // Needs an "smid" column; an id of 0 is treated as no feature.
             int id = ComsStatic.StringToInt(dg.SelectedRows[0].Cells["smid"].Value);
             if (id == 0) return;
-            var test = m_LayerSelect.Dataset as DatasetVector;
+            var dataset = m_LayerSelect.Dataset as DatasetVector;
             // Loads every feature in the dataset just to look up one id.
-            var leftFeature = test.GetAllFeatures();
-            if (!leftFeature.ContainsKey(id)) return;
-            SuperMap.Data.Geometry geo = leftFeature[id].GetGeometry();
+            var features = dataset.GetAllFeatures();
+            if (!features.ContainsKey(id)) return;
+            SuperMap.Data.Geometry geo = features[id].GetGeometry();
             ComsStatic.MapControl.Map.Center = geo.InnerPoint;
 
             new DoTrackingPoint().Doing(geo.InnerPoint.X, geo.InnerPoint.Y);
@@ -125,11 +125,11 @@ namespace SeldaTec.MapBasic.Results
         {
             this.SuspendLayout();
             // 
-            // RWWithDataGridView
+            // RWWithDataGridViewMulti
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.ClientSize = new System.Drawing.Size(800, 450);
-            this.Name = "RWWithDataGridView";
+            this.Name = "RWWithDataGridViewMulti";
             this.ResumeLayout(false);
         }
     }

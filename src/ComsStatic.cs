@@ -290,7 +290,7 @@ namespace SeldaTec.MapBasic
                         Name = lex.Dataset,
                         Type = DatasetType.Point
                     });
-                    bool isOK = dv.AppendFields(gsGuanDian, "smid", "smuserid", fields);
+                    dv.AppendFields(gsGuanDian, "smid", "smuserid", fields);
                 }
                 else
                 {
@@ -495,7 +495,7 @@ namespace SeldaTec.MapBasic
             {
                 foreach (Form item in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (item.Tag?.ToString() != "MainControls" && item.Text?.ToString() != "工具栏")
+                    if (item.Tag?.ToString() != "MainControls" && item.Text != "工具栏")
                     {
                         item.Close();
                     }

@@ -65,8 +65,7 @@ namespace SeldaTec.MapBasic
             // pressed. The sender must be a UIButton, because the click handler casts it.
             if (m_ConditionPanel.IsLoadBtnOKClick)
             {
-                object obj = m_BtnOK;
-                this.BtnOKCancel_Click(obj, null);
+                this.BtnOKCancel_Click(m_BtnOK, null);
             }
 
         }
@@ -104,9 +103,9 @@ namespace SeldaTec.MapBasic
                 // Do's result decides what follows. false reports failure and keeps the form open.
                 // null reports completion with nothing to show. Any other value, including true,
                 // can go to the result window.
-                if (obj is bool && obj.GetType().Name == "Boolean")
+                if (obj is bool done)
                 {
-                    if (bool.Parse(obj.ToString()) == false)
+                    if (!done)
                     {
                         ComsStatic.MessageInterface.ShowError("执行失败。");
                         return;

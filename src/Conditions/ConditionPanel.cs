@@ -32,7 +32,7 @@ namespace SeldaTec.MapBasic.Conditions
         public virtual void ShowResult(object result, DockPanel dockPanel, string caption)
         {
             if (result is bool) return;
-            ResultWindow rw = result is List<DataTable> ? new RWWithDataGridViewMulti() : (ResultWindow)new RWWithDataGridView();
+            ResultWindow rw = result is List<DataTable> ? new RWWithDataGridViewMulti() : new RWWithDataGridView();
             rw.Text = caption;
             rw.TabText = caption;
             rw.Show(dockPanel, DockState.DockBottom);

@@ -60,26 +60,25 @@ namespace SeldaTec.MapBasic.Results
         /// </summary>
         public override void ShowData(object data)
         {
-            if (!(data is DataTable))
+            if (!(data is DataTable dt))
             {
                 UIMessageTip.ShowWarning("数据错误，未能显示图表");
                 return;
             }
 
-            DataTable dg = data as DataTable;
             if (ShowDataGridView)
             {
-                CreateDataGridView(dg);
+                CreateDataGridView(dt);
             }
 
             AddChart();
 
             m_UIOption.Title = new UITitle() { Text = ChartTitle };
-            AddOptionSeries(dg);
-            AddXAxis(dg);
+            AddOptionSeries(dt);
+            AddXAxis(dt);
 
             SetLegend();
-            SetLegendItem(dg);
+            SetLegendItem(dt);
 
             SetOptionEx();
 
@@ -113,7 +112,7 @@ namespace SeldaTec.MapBasic.Results
             }
             m_DataGridView.DataSource = dt;
             // The table name is kept as the grid Tag only when it contains a CJK character.
-            if (Regex.IsMatch(dt.TableName?.ToString(), "[\u4e00-\u9fa5]")) m_DataGridView.Tag = dt.TableName?.ToString();
+            if (Regex.IsMatch(dt.TableName, "[\u4e00-\u9fa5]")) m_DataGridView.Tag = dt.TableName;
             for (int i = 0; i < m_DataGridView.Columns.Count; i++)
             {
                 m_DataGridView.Columns[i].SortMode = DataGridViewColumnSortMode.NotSortable;

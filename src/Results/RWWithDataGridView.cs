@@ -111,10 +111,8 @@ namespace SeldaTec.MapBasic.Results
                 ComsStatic.setUIDataGridView(m_DataGridView, table, null, null);
                 return;
             }
-            if (data is DataTable)
+            if (data is DataTable dataTable) //需要显示的数据
             {
-                DataTable dataTable = data as DataTable; //需要显示的数据
-
                 foreach (Layer layer in ComsStatic.MapLayers)
                 {
                     if (layer.Name.Contains(dataTable.TableName) 
@@ -126,7 +124,7 @@ namespace SeldaTec.MapBasic.Results
                 }
 
                 // A CJK table name becomes the grid Tag; otherwise the window caption is used.
-                if (Regex.IsMatch(dataTable.TableName?.ToString(), "[\u4e00-\u9fa5]")) m_DataGridView.Tag = dataTable.TableName?.ToString();
+                if (Regex.IsMatch(dataTable.TableName, "[\u4e00-\u9fa5]")) m_DataGridView.Tag = dataTable.TableName;
                 else m_DataGridView.Tag = this.Text;
 
                 ComsStatic.setUIDataGridView(m_DataGridView, dataTable, null, null);

@@ -21,7 +21,7 @@ namespace SeldaTec.MapBasic
             ComsStatic.MapControl.Map.Center= center;
             ComsStatic.MapControl.Map.Refresh();
             markPoint= new SuperMap.Data.GeoPoint(center);
-            markPoint.Style = new SuperMap.Data.GeoStyle { MarkerSize = new SuperMap.Data.Size2D(5, 5), LineColor = System.Drawing.Color.Red };
+            markPoint.Style = ComsStatic.geoStyle_Red_Mark5mm;
             timer.Enabled = true;
             timer.Start();
         }
